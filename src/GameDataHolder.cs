@@ -162,8 +162,8 @@ public class GameDataHolder {
 	}
 	
 	/// <summary>
-	/// The last score is always recorded; the best is replaced only when the new score ranks better
-	/// under the difficulty's order and passes the tap-count check.
+	/// The last score is always recorded; the best is replaced, and sent to the leaderboard, only when
+	/// the new score ranks better under the difficulty's order and passes the tap-count check.
 	/// </summary>
 	public void SubmitScore(Difficulty gameDifficulty, float score)
 	{
@@ -178,6 +178,7 @@ public class GameDataHolder {
 			if(Calnevan.HitTower.Engine.ScoreChecker.CheckScore(score, m_ColorTapCount))
 			{
 				SetBestScore(gameDifficulty, score);
+				MultiGameServices.GetInstance().SubmitScore(gameDifficulty, score);
 			}
 		}
 	}

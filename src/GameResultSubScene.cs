@@ -30,7 +30,7 @@ public class GameResultSubScene : Calnevan.HitTower.Engine.SubSceneObject
 		
 		Difficulty gameDifficulty = GameDataHolder.GetInstance().GameDifficulty;
 		
-		System.Collections.Generic.Dictionary<string, int> achievementTable = new System.Collections.Generic.Dictionary<string,int>();
+		System.Collections.Generic.Dictionary<string, float> achievementTable = new System.Collections.Generic.Dictionary<string,float>();
 		
 		// "-1" remains for a difficulty not in the switch.
 		string winnerRecord = "-1";
@@ -113,6 +113,7 @@ public class GameResultSubScene : Calnevan.HitTower.Engine.SubSceneObject
 		achievementTable.Add(winnerRecord, 1);
 		// The score is truncated to an int, so 12.9 becomes 12.
 		achievementTable.Add(difficultyRecord, (int)lastScore);
+		Calnevan.Social.MultiGameServices.GetInstance().SubmitAchievementAction(achievementTable);
 
 	}
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Calnevan.HitTower.Engine;
+using Calnevan.Social;
 
 public class MenuSubSceneObject : SubSceneObject
 {
@@ -36,6 +37,7 @@ public class MenuSubSceneObject : SubSceneObject
 
     public void OnRankingButtonClick()
     {
+        MultiGameServices.GetInstance().ShowLeaderboards();
     }
     
     public void OnPlayButtonClick()
@@ -67,5 +69,6 @@ public class MenuSubSceneObject : SubSceneObject
     
     public void OnShowAchievementButtonClick()
     {
+        MultiGameServices.GetInstance().ShowAchievements();
     }
 }

@@ -344,7 +344,7 @@ namespace Calnevan.Social
 								// regardless of sign-in, so signed-out progress is reconciled
 								// later in SyncAchievements.
 								ReportAchievementIncrement(curAchievement.ID, value);
-								curAchievement.CurrentStep += value;
+								curAchievement.CurrentStep += (int)value;
 								if (curAchievement.CurrentStep >= needStepToComplete)
 								{
 									curAchievement.IsUnlocked = true;

@@ -13,7 +13,8 @@ namespace Calnevan.HitTower.Data
 		YELLOW = 2,
 		GREEN = 3,
 		ORANGE = 4,
-		PURPLE = 5
+		PURPLE = 5,
+		NR_OF_COLOR = 6
 	}
 
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Calnevan.HitTower.Data;
+using Calnevan.Sound;
 
 namespace Calnevan.HitTower.Engine
 {
@@ -94,6 +95,19 @@ namespace Calnevan.HitTower.Engine
         
         private void Start()
         {
+            // With music on, MUSIC_MODE_TARGET games in MUSIC_MODE_RANGE play the NoteData tune, one
+            // chord a line, on right taps.
+            m_MusicMode = SoundConfiguration.IsMusicEnabled && Random.Range(0, MUSIC_MODE_RANGE) < MUSIC_MODE_TARGET;
+            if (m_MusicMode)
+            {
+                m_KeySoundInfoList = new List<KeySoundInfo>();
+                TextAsset noteData = Resources.Load("Text/NoteData") as TextAsset;
+                foreach (string line in noteData.text.Split(DELIMITER, System.StringSplitOptions.RemoveEmptyEntries))
+                {
+                    ReadNoteData(line.Split(','));
+                }
+            }
+
             // The difficulty's integer value is the highest color index a block can get, so harder
             // levels use more colors.
             m_ColorRange = (int) GameDataHolder.GetInstance().GameDifficulty;

@@ -29,6 +29,7 @@ namespace Calnevan.HitTower.View
 			ScoreRuleDefinitionManager.LoadScoreRuleDefinition();
 			
 			EventHub.RegisterEvent("PLATFORM_SERVICE_INITIALIZED",this);
+			MultiGameServices.GetInstance().Initialize();
 
 			m_LoadingLabel = GetChildGameObject ("LoadingLabel").GetComponent<UILabel>();
 			m_LoadingLabelString = Localization.Get ("LOADING");
