@@ -40,7 +40,7 @@ namespace Calnevan.HitTower.Host
 					BoxCollider2D box = name == null ? null : Find<BoxCollider2D>(name);
 					if (name == null || box != null)
 					{
-						Player.SetTouch(name == null ? new Vector3(0, 5000, 0) : WorldPosition(box.transform));
+						Player.SetTouch(name == null ? new Vector3(0, 5000, 0) : box.transform.position);
 					}
 					break;
 				case "slide":
@@ -108,11 +108,6 @@ namespace Calnevan.HitTower.Host
 				found = found ?? Find<T>(child.gameObject, name);
 			}
 			return found;
-		}
-
-		private static Vector3 WorldPosition(Transform t)
-		{
-			return t.parent == null ? t.localPosition : WorldPosition(t.parent) + t.localPosition;
 		}
 
 		/// <summary>

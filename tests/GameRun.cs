@@ -117,7 +117,8 @@ namespace Calnevan.HitTower.Tests
 		public List<string> Tower()
 		{
 			List<GameObject> blocks = new List<GameObject>();
-			foreach (Transform child in Find("GameSubScene") != null ? Find("GameSubScene").transform : Find("Stage3").transform)
+			GameObject tower = Find("GameSubScene") ?? Find("Stage3");
+			foreach (Transform child in tower.transform)
 			{
 				if (child.gameObject.activeSelf && child.name == "Block" && child.localPosition.x == 0)
 				{

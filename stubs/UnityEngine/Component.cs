@@ -106,9 +106,9 @@ namespace UnityEngine
 		/// <summary>
 		/// Position in the scene: the local positions added up the parents (no rotation or scale).
 		/// </summary>
-		internal Vector3 WorldPosition
+		public Vector3 position
 		{
-			get { return m_Parent == null ? localPosition : m_Parent.WorldPosition + localPosition; }
+			get { return m_Parent == null ? localPosition : m_Parent.position + localPosition; }
 		}
 
 		/// <summary>

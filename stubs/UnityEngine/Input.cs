@@ -115,7 +115,7 @@ namespace UnityEngine
 					continue;
 				}
 				BoxCollider2D box = go.GetComponent<BoxCollider2D>();
-				Vector3 center = go.transform.WorldPosition;
+				Vector3 center = go.transform.position;
 				if (box != null && box.enabled && System.Math.Abs(origin.x - center.x) <= box.size.x / 2f && System.Math.Abs(origin.y - center.y) <= box.size.y / 2f)
 				{
 					hit.collider = box;
