@@ -12,6 +12,12 @@ namespace Calnevan.HitTower.Host
 	{
 		public const string HELP = "commands: show | click NAME | tap [NAME] | slide NAME VALUE | wait SECONDS | pause | resume";
 
+		/// <summary>
+		/// The game time a quick tap takes on the phone: the touch lasts its one frame, then the frames
+		/// after it run, so taps come no closer together than a finger can make them.
+		/// </summary>
+		public const float TAP_LENGTH = 0.15f;
+
 		public static void Execute(string line)
 		{
 			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -42,7 +48,8 @@ namespace Calnevan.HitTower.Host
 					{
 						Player.SetTouch(name == null ? new Vector3(0, 5000, 0) : box.transform.position);
 					}
-					break;
+					Player.Run(TAP_LENGTH);
+					return;
 				case "slide":
 					UIScrollBar scrollBar = Find<UIScrollBar>(name);
 					if (scrollBar != null && TryNumber(words, 2, out number))

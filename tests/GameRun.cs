@@ -131,7 +131,7 @@ namespace Calnevan.HitTower.Tests
 
 		public void TapRight()
 		{
-			Do("tap Button_" + Tower()[0], "wait 0.25");
+			Do("tap Button_" + Tower()[0]);
 		}
 
 		public void TapWrong()

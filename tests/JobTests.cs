@@ -61,7 +61,7 @@ namespace Calnevan.HitTower.Tests
 				Assert.NotNull(run.Find("Stage1"));
 				run.Do("tap", "click PlayButton", "click EasyButton", "tap", "tap");
 				Assert.NotNull(run.Find("ChatBubble3"));
-				run.Do("tap Button_Red", "wait 0.25", "tap Button_Blue", "wait 1.1");
+				run.Do("tap Button_Red", "tap Button_Blue", "wait 1.1");
 				Assert.NotNull(run.Find("ChatBubble3a"));
 				Assert.Equal(new List<string> { "Red", "Red", "Blue", "Red" }, run.Tower().GetRange(0, 4));
 				Assert.Equal(10, run.Tower().Count);
@@ -69,7 +69,7 @@ namespace Calnevan.HitTower.Tests
 				run.Do("tap");
 				foreach (string color in new[] { "Red", "Red", "Blue", "Red" })
 				{
-					run.Do("tap Button_" + color, "wait 0.25");
+					run.Do("tap Button_" + color);
 				}
 				Assert.NotNull(run.Find("ChatBubble4"));
 				for (int bubble = 4; bubble <= 10; bubble++)
@@ -112,8 +112,10 @@ namespace Calnevan.HitTower.Tests
 				StartGame(run, "Easy");
 				List<string> tower = run.Tower();
 				run.TapRight();
-				Assert.Equal("1", run.Text("ScoreLabel"));
-				Assert.Equal(tower.GetRange(1, 7), run.Tower().GetRange(0, 7));
+				run.TapRight();
+				run.TapRight();
+				Assert.Equal("3", run.Text("ScoreLabel"));
+				Assert.Equal(tower.GetRange(3, 5), run.Tower().GetRange(0, 5));
 				Assert.Equal(8, run.Tower().Count);
 
 				Transform bar = run.Find("bar").transform;
@@ -127,7 +129,7 @@ namespace Calnevan.HitTower.Tests
 				run.TapWrong();
 				run.Do("wait 2.2");
 				Assert.NotNull(run.Find("GameResultSubScene"));
-				Assert.Equal(1f, GameDataHolder.GetInstance().GetLastScore(Difficulty.EASY));
+				Assert.Equal(3f, GameDataHolder.GetInstance().GetLastScore(Difficulty.EASY));
 
 				run.Do("click RetryButton", "wait 1.2");
 				run.TapRight();
