@@ -211,6 +211,7 @@ public class GameDataHolder {
 	public void DeletePlayerPrefs()
 	{
 		PlayerPrefs.DeleteAll();
+		m_BestScoreTable.Clear();
 	}
 	
 	/// <summary>

@@ -254,22 +254,25 @@ namespace Calnevan.HitTower.Tests
 		}
 
 		[Fact]
-		public void SignInAsAnotherPlayerClearsTheSavedData()
+		public void SignInAsAnotherPlayerClearsTheSavedAndLoadedData()
 		{
 			using (GameRun run = new GameRun(player: "alice", beforeStart: () =>
 				{
 					GameDataHolder.GetInstance().UserID = "bob";
 					GameDataHolder.GetInstance().SetBestScore(Difficulty.EASY, 9);
+					GameDataHolder.GetInstance().SaveAchievements(new Dictionary<string, Achievement> { { "achievement_easy_score_5", new Achievement("achievement_easy_score_5") } });
 				}))
 			{
 				Assert.Equal("alice", GameDataHolder.GetInstance().UserID);
 				Assert.Equal(string.Empty, PlayerPrefs.GetString("best_scores", string.Empty));
+				Assert.Equal(0f, GameDataHolder.GetInstance().GetBestScore(Difficulty.EASY));
+				Assert.Empty(GameDataHolder.GetInstance().LoadAchievements());
 				Assert.False(GameDataHolder.GetInstance().IsTutorialFinished);
 			}
 		}
 
 		[Fact]
-		public void SyncMergesAchievementsAndTakesBetterLoadedScores()
+		public void SyncMergesAchievementsCompletesLocallyUnlockedStepsAndTakesBetterLoadedScores()
 		{
 			using (GameRun run = new GameRun(player: "alice", beforeStart: () =>
 				{
@@ -305,6 +308,15 @@ namespace Calnevan.HitTower.Tests
 
 				Assert.Equal(12f, GameDataHolder.GetInstance().GetBestScore(Difficulty.EASY));
 				Assert.Equal(8f, GameDataHolder.GetInstance().GetBestScore(Difficulty.NORMAL));
+			}
+			using (GameRun run = new GameRun(player: "alice", beforeStart: () =>
+				{
+					GameDataHolder.GetInstance().UserID = "alice";
+					GameDataHolder.GetInstance().SaveAchievements(new Dictionary<string, Achievement> { { "achievement_play_easy_3", new Achievement("achievement_play_easy_3") { CurrentStep = 3 } } });
+					PlayGameServices.SetServerAchievement("achievement_play_easy_3", false, 1);
+				}))
+			{
+				Assert.Equal(3, PlayGameServices.getAllAchievementMetadata()[0].completedSteps);
 			}
 		}
 

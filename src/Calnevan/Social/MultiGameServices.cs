@@ -108,6 +108,7 @@ namespace Calnevan.Social
 			if (oldUserID != string.Empty && oldUserID != userID)
 			{
 				GameDataHolder.GetInstance().DeletePlayerPrefs();
+				m_AchievementDictionary.Clear();
 			}
 
 			GameDataHolder.GetInstance().UserID = userID;
@@ -228,10 +229,9 @@ namespace Calnevan.Social
 								{
 									case AchievementType.INCREMENTAL:
 										uint needStep = AchievementDefinitionManager.GetNumberOfStepsToComplete(achievementID);
-										// Sends the steps still missing relative to the local
-										// count. For example, needing 10 with 10 stored locally
-										// sends 0.
-										float stepToSubmit = needStep - localAchievementData.CurrentStep;
+										// Sends the steps still missing on the server. For
+										// example, needing 10 with 4 on the server sends 6.
+										float stepToSubmit = needStep - serverAchievementData.CurrentStep;
 										ReportAchievementIncrement(achievementID, stepToSubmit);
 										break;
 										default:

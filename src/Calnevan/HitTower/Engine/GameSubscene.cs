@@ -318,8 +318,8 @@ namespace Calnevan.HitTower.Engine
             if (m_TimerBarPos.y <= TIMER_BAR_Y_MIN)
             {
                 m_IsDead = true;
-                // The bottom block is removed from the queue here, so a later tap would see one
-                // block fewer.
+                // The bottom block is removed from the queue here; later taps are ignored once
+                // m_IsDead is set.
                 OnTimerUp(m_DroppableBlocksQueue.Dequeue());
             }
         }
@@ -355,7 +355,7 @@ namespace Calnevan.HitTower.Engine
 
         public void OnRedButtonClicked()
         {
-            if (m_DroppableBlocksQueue.Count > 0)
+            if (m_DroppableBlocksQueue.Count > 0 && !m_IsDead)
             {
                 OnClickCheck(BlockColor.RED);
                 m_ColorTapCount[(int) BlockColor.RED]++;
@@ -364,7 +364,7 @@ namespace Calnevan.HitTower.Engine
 
         public void OnGreenButtonClicked()
         {
-            if (m_DroppableBlocksQueue.Count > 0)
+            if (m_DroppableBlocksQueue.Count > 0 && !m_IsDead)
             {
                 OnClickCheck(BlockColor.GREEN);
                 m_ColorTapCount[(int) BlockColor.GREEN]++;
@@ -373,7 +373,7 @@ namespace Calnevan.HitTower.Engine
 
         public void OnBlueButtonClicked()
         {
-            if (m_DroppableBlocksQueue.Count > 0)
+            if (m_DroppableBlocksQueue.Count > 0 && !m_IsDead)
             {
                 OnClickCheck(BlockColor.BLUE);
                 m_ColorTapCount[(int) BlockColor.BLUE]++;
@@ -382,7 +382,7 @@ namespace Calnevan.HitTower.Engine
 
         public void OnYellowButtonClicked()
         {
-            if (m_DroppableBlocksQueue.Count > 0)
+            if (m_DroppableBlocksQueue.Count > 0 && !m_IsDead)
             {
                 OnClickCheck(BlockColor.YELLOW);
                 m_ColorTapCount[(int) BlockColor.YELLOW]++;
@@ -391,7 +391,7 @@ namespace Calnevan.HitTower.Engine
         
         public void OnOrangeButtonClicked()
         {
-            if (m_DroppableBlocksQueue.Count > 0)
+            if (m_DroppableBlocksQueue.Count > 0 && !m_IsDead)
             {
                 OnClickCheck(BlockColor.ORANGE);
                 m_ColorTapCount[(int) BlockColor.ORANGE]++;
@@ -400,7 +400,7 @@ namespace Calnevan.HitTower.Engine
 
         public void OnPurpleButtonClicked()
         {
-            if (m_DroppableBlocksQueue.Count > 0)
+            if (m_DroppableBlocksQueue.Count > 0 && !m_IsDead)
             {
                 OnClickCheck(BlockColor.PURPLE);
                 m_ColorTapCount[(int) BlockColor.PURPLE]++;
