@@ -298,9 +298,7 @@ public class GameDataHolder {
 				achievementMap.Add("IsUnlocked", (achievement.IsUnlocked).ToString());
 				achievementMap.Add("CurrentStep", (achievement.CurrentStep).ToString());
 				
-				string key = kvp.Key;
-				
-				achievementDataSets.Add(key, achievementMap);
+				achievementDataSets.Add(kvp.Key, achievementMap);
 			}
 			
 			string serializedString = Json.Serialize(achievementDataSets);
@@ -323,8 +321,7 @@ public class GameDataHolder {
 		{
 			IDictionary dictionary = (IDictionary)Json.Deserialize(serializedString);
 			
-			var keys = dictionary.Keys;
-			foreach(var key in keys)
+			foreach(var key in dictionary.Keys)
 			{
 				Difficulty difficulty = (Difficulty)Enum.Parse(typeof(Difficulty), key.ToString());
 				float score = float.Parse(dictionary[key].ToString());

@@ -11,7 +11,7 @@ public class GameResultSubScene : Calnevan.HitTower.Engine.SubSceneObject
 	private UILabel m_LastGameScoreLabel;
 	private UILabel m_BestScoreLabel;
 	private UILabel m_DifficultyLabel;
-	private UnityEngine.GameObject m_RateGamePopup;
+	private GameObject m_RateGamePopup;
 
 	// Use this for initialization
 	void Start () {
@@ -30,7 +30,7 @@ public class GameResultSubScene : Calnevan.HitTower.Engine.SubSceneObject
 		
 		Difficulty gameDifficulty = GameDataHolder.GetInstance().GameDifficulty;
 		
-		System.Collections.Generic.Dictionary<string, float> achievementTable = new System.Collections.Generic.Dictionary<string,float>();
+		Dictionary<string, float> achievementTable = new Dictionary<string,float>();
 		
 		// "-1" remains for a difficulty not in the switch.
 		string winnerRecord = "-1";

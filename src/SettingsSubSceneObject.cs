@@ -16,10 +16,10 @@ public class SettingsSubSceneObject : SubSceneObject
         // Handlers are attached in Awake so they exist before Start sets the buttons' initial
         // state.
         m_MusicToggleButton = GetChildGameObject("MusicOnOffButton").GetComponent<OnOffButton>();
-        m_MusicToggleButton.GetComponent<OnOffButton>().IsValueChanged += new Calnevan.Events.EventDispatcher.EventHandler(OnMusicOnOffValueChanged);
+        m_MusicToggleButton.IsValueChanged += new Calnevan.Events.EventDispatcher.EventHandler(OnMusicOnOffValueChanged);
 
         m_SFXToggleButton = GetChildGameObject("SoundEffectOnOffButton").GetComponent<OnOffButton>();
-        m_SFXToggleButton.GetComponent<OnOffButton>().IsValueChanged += new Calnevan.Events.EventDispatcher.EventHandler(OnSFXOnOffValueChanged);
+        m_SFXToggleButton.IsValueChanged += new Calnevan.Events.EventDispatcher.EventHandler(OnSFXOnOffValueChanged);
     }
     
     /// <summary>

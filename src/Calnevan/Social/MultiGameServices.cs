@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Calnevan.Jump.HitTower;
 using mygame;
-using Calnevan.HitTower.UI;
 using Calnevan.HitTower.Data;
 using Calnevan.Events;
 
@@ -80,9 +78,7 @@ namespace Calnevan.Social
 		{
 			get
 			{
-				bool signedIn = false;
-				signedIn = PlayGameServices.isSignedIn();
-				return signedIn;
+				return PlayGameServices.isSignedIn();
 			}
 		}
 

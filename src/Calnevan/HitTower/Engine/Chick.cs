@@ -36,7 +36,7 @@ namespace Calnevan.HitTower.Engine
 				float endX = startX + Random.Range(-50F, 50F);
 				// The sound sprite tilts up to 15 degrees against its sideways drift: a drift of
 				// +50 gives -15, a drift of -25 gives 7.5.
-				float rotateZ = -(endX - startX) * 1f / 50f * 15;
+				float rotateZ = -(endX - startX) / 50f * 15;
 				
 				TweenPosition tp = TweenPosition.Begin(newSound, TWEEN_DURATION, Vector3.zero);
 				tp.from = new Vector3(startX, Random.Range(150F, 250F), 0);

@@ -127,7 +127,7 @@ namespace Calnevan.HitTower.Engine
 
             EnableController(GameDataHolder.GetInstance().GameDifficulty);
 
-            m_ScoreLabel = (UILabel) GetChildGameObject("ScoreLabel").GetComponent<UILabel>();
+            m_ScoreLabel = GetChildGameObject("ScoreLabel").GetComponent<UILabel>();
             m_TimerBar = GetChildGameObject("TimerBar").GetComponent<TimerBar>();
             m_Chick = gameObject.GetComponentInChildren<PokingChick>();
             
@@ -417,7 +417,7 @@ namespace Calnevan.HitTower.Engine
         {
             RaiseEnableSceneTransit();
 
-            m_Chick.GetComponent<Rigidbody>().GetComponent<Rigidbody>().isKinematic = false;
+            m_Chick.GetComponent<Rigidbody>().isKinematic = false;
         }
         
         /// <summary>
@@ -473,7 +473,7 @@ namespace Calnevan.HitTower.Engine
             foreach (DroppableBlock block in m_DroppableBlocksQueue)
             {
                 block.PlayDropPositionTween(position);
-                position = (Vector3) new Vector2(0.0f, position.y + 220f);
+                position = new Vector2(0.0f, position.y + 220f);
             }
         }
         

@@ -24,8 +24,7 @@ namespace Calnevan.HitTower.Engine
             {
                 if (node.Name == "ScoreRuleList")
                 {
-                    XmlNode scoreRuleListNode = node;
-                    foreach (XmlNode scoreRuleNode in scoreRuleListNode.ChildNodes)
+                    foreach (XmlNode scoreRuleNode in node.ChildNodes)
                     {
                         Difficulty key = (Difficulty) (int.Parse(scoreRuleNode.Attributes["difficulty"].Value));
                         ScoreOrder scoreOrder = (ScoreOrder) (int.Parse(scoreRuleNode.Attributes["scoreOrder"].Value));

@@ -159,8 +159,8 @@ namespace Calnevan.HitTower.Engine
 
 				// The start position is set on the transform before being copied into "from", so
 				// the scene does not flash at its old spot for a frame.
-				foundScene.gameObject.transform.localPosition = new Vector3(1650f, -600f, 0);
-				foundScenePosition.from = foundScene.gameObject.transform.localPosition;
+				foundScene.transform.localPosition = new Vector3(1650f, -600f, 0);
+				foundScenePosition.from = foundScene.transform.localPosition;
 				foundScenePosition.to = new Vector3(0,0,0);	
 				foundScenePosition.style = UITweener.Style.Once;
 				foundScenePosition.method = UITweener.Method.EaseOut;
@@ -191,8 +191,8 @@ namespace Calnevan.HitTower.Engine
 				currentSceneRotation.duration = 1;
 				currentSceneRotation.Play(true);
 				
-				foundScene.gameObject.transform.localPosition = new Vector3(-1650f, -600f, 0);
-				foundScenePosition.from = foundScene.gameObject.transform.localPosition;
+				foundScene.transform.localPosition = new Vector3(-1650f, -600f, 0);
+				foundScenePosition.from = foundScene.transform.localPosition;
 				foundScenePosition.to = new Vector3(0,0,0);	
 				foundScenePosition.style = UITweener.Style.Once;
 				foundScenePosition.method = UITweener.Method.EaseOut;
