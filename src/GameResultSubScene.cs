@@ -2,11 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Calnevan.HitTower.Data;
+using Calnevan.HitTower.Engine;
 
 /// <summary>
 /// Result screen: shows last and best score for the chosen difficulty and may show the rate popup.
 /// </summary>
-public class GameResultSubScene : Calnevan.HitTower.Engine.SubSceneObject
+public class GameResultSubScene : SubSceneObject
 {
 	private UILabel m_LastGameScoreLabel;
 	private UILabel m_BestScoreLabel;
@@ -140,12 +141,12 @@ public class GameResultSubScene : Calnevan.HitTower.Engine.SubSceneObject
 
 	public void OnMenuButtonClicked()
 	{
-		OnExitSubScene(0, 2, true);
+		OnExitSubScene((int) SubsceneID.MAIN_MENU_SCREEN, (int) TransitMode.MAIN_MENU_SCREEN, true);
 	}
 
 	public void OnRetryButtonClicked()
 	{
 		// Retry goes back to scene 3, where play starts, keeping the same difficulty.
-		OnExitSubScene(3, 2, true);
+		OnExitSubScene(3, SubSceneManager.TRANSITION_ROTATE_CLOCKWISE, true);
 	}
 }

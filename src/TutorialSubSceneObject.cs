@@ -346,10 +346,10 @@ public class TutorialSubSceneObject : SubSceneObject
 						stage3.transform.FindChild("ChatBubble9").gameObject.SetActive(false);
 						stage3.transform.FindChild("ChatBubble10").gameObject.SetActive(true);
 					}else if(stage3.transform.FindChild("ChatBubble10").gameObject.activeSelf){
-						// The last bubble marks the tutorial done and returns to scene 0,
+						// The last bubble marks the tutorial done and returns to the main menu,
 						// destroying this scene.
 						GameDataHolder.GetInstance().IsTutorialFinished = true;
-						OnExitSubScene(0,SubSceneManager.TRANSITION_ROTATE_COUNTERCLOCKWISE,true);
+						OnExitSubScene((int) SubsceneID.MAIN_MENU_SCREEN,SubSceneManager.TRANSITION_ROTATE_COUNTERCLOCKWISE,true);
 					}	
 				break;
 			}
