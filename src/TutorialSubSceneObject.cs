@@ -22,7 +22,7 @@ public class TutorialSubSceneObject : SubSceneObject
 	/// True while the block drill accepts colour taps; false means a tap only moves the chat
 	/// bubbles on.
 	/// </summary>
-	private bool m_IgnoreNextTap;
+	private bool m_AcceptColorTaps;
 	private int m_NumberOfObstacleDestroyed;
 	private int m_CurrentStage;
 	// Use this for initialization
@@ -196,7 +196,7 @@ public class TutorialSubSceneObject : SubSceneObject
 				currentTopBlock.PlayHitPositionTween();
 			}else{
 				currentTopBlock.PlayHitPositionTween();
-				m_IgnoreNextTap = false;
+				m_AcceptColorTaps = false;
 				GameObject stage = GetChildGameObject("Stage3");
 				stage.transform.FindChild("ChatBubble3").gameObject.SetActive(false);
 				stage.transform.FindChild("ChatBubble4").gameObject.SetActive(true);
@@ -210,7 +210,7 @@ public class TutorialSubSceneObject : SubSceneObject
 			m_RightFinger.SetActive(false);
 			m_Chick.PlayDieTween();
 			currentTopBlock.PlayDiePositionTween(new EventDelegate(OnRetry));
-			m_IgnoreNextTap = false;
+			m_AcceptColorTaps = false;
 		}
 	}
 
@@ -222,7 +222,7 @@ public class TutorialSubSceneObject : SubSceneObject
             {
                 // During the drill a touch is tested against the two colour buttons; at any other
                 // time it advances the dialogue.
-                if (m_IgnoreNextTap == true)
+                if (m_AcceptColorTaps == true)
                 {
                     foreach (Touch touch in Input.touches)
                     {
@@ -320,10 +320,10 @@ public class TutorialSubSceneObject : SubSceneObject
 						stage3.transform.FindChild("ChatBubble3").gameObject.SetActive(true);
 						// From here taps go to the colour buttons until a hit or miss clears the
 						// flag.
-						m_IgnoreNextTap = true;
+						m_AcceptColorTaps = true;
 						ShowFinger();
 					}else if(stage3.transform.FindChild("ChatBubble3a").gameObject.activeSelf){
-						m_IgnoreNextTap = true;
+						m_AcceptColorTaps = true;
 						ShowFinger();
 						stage3.transform.FindChild("ChatBubble3a").gameObject.SetActive(false);	
 						stage3.transform.FindChild("ChatBubble3").gameObject.SetActive(true);

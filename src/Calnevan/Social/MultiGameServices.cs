@@ -301,7 +301,7 @@ namespace Calnevan.Social
 		/// </summary>
 		public void SubmitAchievementAction(Dictionary<string, float> actionPairDictionary)
 		{
-			bool modifiedArchievement = false;
+			bool modifiedAchievement = false;
 			foreach (KeyValuePair<string, float> actionPair in actionPairDictionary)
 			{
 				float value = actionPair.Value;
@@ -331,7 +331,7 @@ namespace Calnevan.Social
 
 					if (!curAchievement.IsUnlocked)
 					{
-						modifiedArchievement = true;
+						modifiedAchievement = true;
 						switch (type)
 						{
 							case AchievementType.INCREMENTAL:
@@ -374,7 +374,7 @@ namespace Calnevan.Social
 				}
 			}
 			
-			if (modifiedArchievement)
+			if (modifiedAchievement)
 			{
 				GameDataHolder.GetInstance().SaveAchievements(m_AchievementDictionary);
 			}
